@@ -17,7 +17,7 @@ namespace TelnoVik.Framework
         private int _iShareGrade = 0;
         public PageBase()
         {
-
+            this.Error += new EventHandler(PageBase_Error);
         }
 
         #region 系统属性
@@ -56,10 +56,9 @@ namespace TelnoVik.Framework
         {
             bool btnEditFlag = true;
             int shareDegree = 0;
-            Session["userinfo"] = "R001";
             if (!object.Equals(Session["userinfo"], null))
             {
-                string roleid = "R001";
+                string roleid = ((TelnoVik.Model.userinfo)Session["userinfo"]).role_id;
                 sys_role_permission bll_rp = new sys_role_permission();
                 _strOperateGrade = bll_rp.operate_grade(Convert.ToString(roleid), menuID, out shareDegree);
                 for (int i = 0; i < toolbar.Items.Count; i++)
