@@ -16,10 +16,6 @@ namespace TelnoVik.DBUtility
         /// </summary>
         public static string connectionString = ConfigurationManager.AppSettings["ConnectionString"];
 
-        public DbHelperSQL()
-        {
-        }
-
         /// <summary>
         /// 是否存在（查询结果的第一个值不为 0）
         /// </summary>

@@ -56,7 +56,6 @@ namespace Ext.Net
     public class Panel : Component
     {
         public string Title { get; set; }
-        public override string XType { get { return "panel"; } }
     }
 
     public class TreePanel : Panel
@@ -65,14 +64,12 @@ namespace Ext.Net
         private readonly TreePanelListeners listeners = new TreePanelListeners();
         public TreeNodeCollection Root { get { return root; } }
         public TreePanelListeners Listeners { get { return listeners; } }
-        public override string XType { get { return "treepanel"; } }
     }
 
-    public class Toolbar : Component
+    public class Toolbar
     {
         private readonly List<Component> items = new List<Component>();
         public List<Component> Items { get { return items; } }
-        public override string XType { get { return "toolbar"; } }
     }
 
     public class Button : Component
