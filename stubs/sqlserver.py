@@ -43,9 +43,6 @@ def translate(batch):
     for stmt in masked.split(';'):
         if stmt.strip():
             out.append(re.sub('\x01', lambda m: next(found), translate_one(stmt)))
-        else:
-            for _ in range(stmt.count('\x01')):
-                next(found)
     return out
 
 
@@ -138,9 +135,6 @@ class Reader(object):
 
     def bvarchar(self):
         return self.take(self.unpack('<B') * 2).decode('utf-16-le')
-
-    def usvarchar(self):
-        return self.take(self.unpack('<H') * 2).decode('utf-16-le')
 
     def type_info(self):
         t = self.unpack('<B')
@@ -288,19 +282,19 @@ class Session(socketserver.BaseRequestHandler):
         return data
 
     def read_message(self):
-        payload, kind = b'', None
+        payload = b''
         while True:
             kind, status, length = struct.unpack('>BBH', self.recv_exact(8)[:4])
             payload += self.recv_exact(length - 8)
             if status & 1:
                 return kind, payload
 
-    def send(self, payload, kind=0x04):
+    def send(self, payload):
         step = PACKET_SIZE - 8
         chunks = [payload[i:i + step] for i in range(0, len(payload), step)] or [b'']
         for i, chunk in enumerate(chunks):
             last = i == len(chunks) - 1
-            self.request.sendall(struct.pack('>BBHHBB', kind, 1 if last else 0, len(chunk) + 8, 0, (i + 1) % 256, 0) + chunk)
+            self.request.sendall(struct.pack('>BBHHBB', 0x04, 1 if last else 0, len(chunk) + 8, 0, (i + 1) % 256, 0) + chunk)
 
     def handle(self):
         try:

@@ -39,7 +39,7 @@ namespace TelnoVik.Framework.Tests
     [Collection("Database")]
     public class PageBaseTests
     {
-        private static readonly TelnoVik.Model.userinfo User = new TelnoVik.Model.userinfo { user_id = "U01", dept_id = "D01", role_id = "R1" };
+        internal static readonly TelnoVik.Model.userinfo User = new TelnoVik.Model.userinfo { user_id = "U01", dept_id = "D01", role_id = "R1" };
 
         public PageBaseTests()
         {

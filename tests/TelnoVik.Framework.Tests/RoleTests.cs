@@ -11,7 +11,6 @@ namespace TelnoVik.Framework.Tests
     public class RoleTests
     {
         private readonly sys_role_permission dal = new sys_role_permission();
-        private static readonly TelnoVik.Model.userinfo User = new TelnoVik.Model.userinfo { user_id = "U01", dept_id = "D01", role_id = "R1" };
 
         public RoleTests()
         {
@@ -64,7 +63,7 @@ namespace TelnoVik.Framework.Tests
         [Fact]
         public void SavePermission_AssignsTheMenus_AndKeepsTheGradesOfMenusThatStay()
         {
-            int rows = dal.savePermission(User, "R1", new StringBuilder("01,0101,0103"));
+            int rows = dal.savePermission(PageBaseTests.User, "R1", new StringBuilder("01,0101,0103"));
 
             Assert.True(rows > 0);
             Assert.Equal("01::0 0101:13:1 0103::0", Grades("R1"));
@@ -75,7 +74,7 @@ namespace TelnoVik.Framework.Tests
         [Fact]
         public void RolePermissionSet_RunsAllOrNothing()
         {
-            SitePage.Open("admin", User);
+            SitePage.Open("admin", PageBaseTests.User);
 
             Assert.Equal(0, dal.role_permission_set(new List<string> {
                 "update sys_role_permission set operate_grade='0123' where role_id='R1' and menu_id='0101'",
@@ -117,7 +116,7 @@ namespace TelnoVik.Framework.Tests
         public void GetRecordcount_CountsOnce_ThenReadsThePageCache()
         {
             SitePage page = new SitePage();
-            SitePage.Open("admin", User);
+            SitePage.Open("admin", PageBaseTests.User);
             page.ProcessRequest(System.Web.HttpContext.Current);
             page.Cache.Remove(dal.GetType() + "totalRecord");
 
