@@ -20,12 +20,12 @@ namespace TelnoVik.Framework.Tests
         }
 
         /// <summary>What a site gives a page: a request, a response and a session holding the user.</summary>
-        public static StringWriter Open(string userName, TelnoVik.Model.userinfo user)
+        public static StringWriter Open(string userName, TelnoVik.Model.userinfo user, string query = "")
         {
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             StringWriter output = new StringWriter();
-            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/basic/units.aspx", ""), new HttpResponse(output));
+            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/basic/units.aspx", query), new HttpResponse(output));
             context.User = new GenericPrincipal(new GenericIdentity(userName), new string[0]);
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s1",
                 new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
@@ -34,6 +34,13 @@ namespace TelnoVik.Framework.Tests
             HttpContext.Current = context;
             return output;
         }
+    }
+
+    /// <summary>A request from another machine.</summary>
+    public class RemoteRequest : System.Web.Hosting.SimpleWorkerRequest
+    {
+        public RemoteRequest(TextWriter output) : base("basic/units.aspx", "", output) { }
+        public override string GetRemoteAddress() { return "192.0.2.7"; }
     }
 
     [Collection("Database")]
@@ -68,11 +75,25 @@ namespace TelnoVik.Framework.Tests
             page.toolbarButton(toolbar, "m1", out isModify);
             Assert.True(isModify);
             Assert.False(((Ext.Net.Button)toolbar.Items[1]).Disabled);
+
+            SitePage.Open("admin", null);
+            new SitePage().toolbarButton(toolbar, "m1", out isModify);
+            Assert.False(isModify);
+            Assert.True(toolbar.Items.GetRange(0, 3).TrueForAll(b => ((Ext.Net.Button)b).Disabled));
+        }
+
+        /// <summary>The departments that a page's share condition lets through, the creator standing for the user.</summary>
+        private static string Visible(SitePage page)
+        {
+            string sql = "select a.dept_id from sys_dept a where 1=1" + page.sShareGrade("a.create_user_id", "a.dept_id") + " order by a.dept_id";
+            return string.Join(",", Array.ConvertAll(DbHelperSQL.Query(sql).Tables[0].Select(), r => r[0].ToString()));
         }
 
         [Fact]
         public void ShareGrade_GivesTheConditionOfTheMenusShareGrade()
         {
+            SqlServerFixture.Clear("sys_dept");
+            DbHelperSQL.ExecuteSql("insert into sys_dept(dept_pid,dept_id,create_user_id) values('00','D01','U02'),('D01','D0101','U02'),('00','D02','U01')");
             SitePage page = new SitePage();
             SitePage.Open("admin", User);
             Ext.Net.Toolbar toolbar = new Ext.Net.Toolbar();
@@ -80,12 +101,18 @@ namespace TelnoVik.Framework.Tests
 
             page.toolbarButton(toolbar, "m0", out isModify);
             Assert.Equal(" and a.user_id='U01'", page.sShareGrade("a.user_id", "a.dept_id"));
+            Assert.Equal("D02", Visible(page));
 
             page.toolbarButton(toolbar, "m1", out isModify);
-            Assert.Equal(" and (a.dept_id='D01' or exists(SELECT top 1 1 FROM sys_dept WHERE dept_pid='D01'))", page.sShareGrade("a.user_id", "a.dept_id"));
+            Assert.Equal("D01,D0101", Visible(page));
 
             page.toolbarButton(toolbar, "m2", out isModify);
             Assert.Equal("", page.sShareGrade("a.user_id", "a.dept_id"));
+
+            SitePage.Open("admin", null);
+            page = new SitePage();
+            page.toolbarButton(toolbar, "m2", out isModify);
+            Assert.Equal("", Visible(page));
         }
 
         [Fact]
@@ -113,6 +140,20 @@ namespace TelnoVik.Framework.Tests
             Assert.Contains("http://localhost/basic/units.aspx", output.ToString());
             Assert.Contains("<font class=\"ErrorMessage\">库存不足</font>", output.ToString());
             Assert.Null(HttpContext.Current.Server.GetLastError());
+
+            output = SitePage.Open("admin", User, "x=<i>");
+            new SitePage().ProcessRequest(HttpContext.Current);
+            HttpContext.Current.Response.Flush();
+            Assert.Contains("(x=&quot;&lt;i&gt;&quot;)", output.ToString());
+            Assert.DoesNotContain("<i>", output.ToString());
+            Assert.Contains("Stack Trace:", output.ToString());
+
+            output = new StringWriter();
+            HttpContext.Current = new HttpContext(new RemoteRequest(output)) { User = new GenericPrincipal(new GenericIdentity(""), new string[0]) };
+            new SitePage { LoadError = new InvalidOperationException("库存不足") }.ProcessRequest(HttpContext.Current);
+            HttpContext.Current.Response.Flush();
+            Assert.Contains("库存不足", output.ToString());
+            Assert.DoesNotContain("Stack Trace:", output.ToString());
         }
     }
 }

@@ -118,22 +118,25 @@ namespace TelnoVik.Framework.Tests
             SitePage page = new SitePage();
             SitePage.Open("admin", PageBaseTests.User);
             page.ProcessRequest(System.Web.HttpContext.Current);
-            page.Cache.Remove(dal.GetType() + "totalRecord");
+            page.Cache.Remove(dal.GetType() + "totalRecord" + "select count(1) from sys_role");
 
             Assert.Equal(2, dal.GetRecordcount(page, "select count(1) from sys_role"));
             DbHelperSQL.ExecuteSql("insert into sys_role(role_id,role_name) values('R3','访客')");
             Assert.Equal(2, dal.GetRecordcount(page, "select count(1) from sys_role"));
+            Assert.Equal(1, dal.GetRecordcount(page, "select count(1) from sys_role where role_id='R3'"));
         }
 
         [Fact]
         public void BindRolePermission_GivesRowsForTopMenusAndIndentedSubMenus()
         {
+            DbHelperSQL.ExecuteSql("insert into sys_menu(menu_pid,menu_id,menu_name,menu_url,sort_id,enabled) values('01','0105','单位&仓库','stock.aspx?a=1&b=2',8,0)");
+            DbHelperSQL.ExecuteSql("insert into sys_role_permission(role_id,menu_id,operate_grade,share_grade) values('R1','0105','1',0)");
             StringBuilder grid;
             dal.bind_RolePermission("R1", out grid);
             string html = grid.ToString();
 
             string[] rows = html.Split(new[] { "</tr>" }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(3, rows.Length);
+            Assert.Equal(4, rows.Length);
             Assert.StartsWith("<tr align='left' style='height:22px'><td nowrap>&nbsp;系统管理&nbsp;</td><td nowrap align='center'>无&nbsp;</td>", rows[0]);
             Assert.Contains("<td nowrap>&nbsp;&nbsp;&nbsp;&nbsp;计量单位&nbsp;</td>", rows[1]);
             Assert.Contains("name='chkOpr0101' value='1'  checked ", rows[1]);
@@ -143,6 +146,7 @@ namespace TelnoVik.Framework.Tests
             Assert.Contains("name='radioShr0101' value='0' >", rows[1]);
             Assert.Contains("角色管理", rows[2]);
             Assert.DoesNotContain("value='0'  onclick", rows[2]);
+            Assert.Contains("单位&仓库", rows[3]);
             Assert.DoesNotContain("报表", html);
             Assert.DoesNotContain("系统日志", html);
         }

@@ -61,20 +61,20 @@ namespace TelnoVik.Framework
                 string roleid = ((TelnoVik.Model.userinfo)Session["userinfo"]).role_id;
                 sys_role_permission bll_rp = new sys_role_permission();
                 _strOperateGrade = bll_rp.operate_grade(Convert.ToString(roleid), menuID, out shareDegree);
-                for (int i = 0; i < toolbar.Items.Count; i++)
+            }
+            for (int i = 0; i < toolbar.Items.Count; i++)//会话丢失时无任何操作权限
+            {
+                if (toolbar.Items[i].XType == "button")
                 {
-                    if (toolbar.Items[i].XType == "button")
+                    Ext.Net.Button button = (Ext.Net.Button)toolbar.Items[i];
+                    if (!(StrOperateGrade.Contains(button.CommandArgument)))
                     {
-                        Ext.Net.Button button = (Ext.Net.Button)toolbar.Items[i];
-                        if (!(StrOperateGrade.Contains(button.CommandArgument)))
-                        {
-                            if (button.CommandArgument == "2") btnEditFlag = false;
-                            button.Disabled = true;
-                        }
-                        else
-                        {
-                            button.Disabled = false;
-                        }
+                        if (button.CommandArgument == "2") btnEditFlag = false;
+                        button.Disabled = true;
+                    }
+                    else
+                    {
+                        button.Disabled = false;
                     }
                 }
             }
@@ -100,10 +100,11 @@ namespace TelnoVik.Framework
                 string oprDept = sys_role_permission.SqlQuote(userInfo.dept_id);
                 string oprUser = sys_role_permission.SqlQuote(userInfo.user_id);
                 if (shareLevel < 2)//访问本部门
-                    shareCond = " and (" + oprDeptFld + "='" + oprDept + "' or exists(SELECT top 1 1 FROM sys_dept WHERE dept_pid='" + oprDept + "'))";
+                    shareCond = " and (" + oprDeptFld + "='" + oprDept + "' or exists(SELECT top 1 1 FROM sys_dept WHERE dept_pid='" + oprDept + "' and dept_id=" + oprDeptFld + "))";
                 if (shareLevel < 1)//访问本人
                     shareCond = " and " + oprUserFld + "='" + oprUser + "'";
             }
+            else shareCond = " and 1=0";//会话丢失，不可访问
             return shareCond;
         }
 
@@ -134,8 +135,9 @@ namespace TelnoVik.Framework
             string str;
             str = "<link rel=\"stylesheet\" href=\"../Css/style.css\">";
             str += "<h2>系统错误：</h2><hr/>系统发生错误， 该信息已被系统记录，请稍后重试或与管理员联系。<br/>错误地址： "
-                + Request.Url.ToString() + "<br/>错误信息： <font class=\"ErrorMessage\">"
-                + exc.Message.ToString() + "</font><hr/><b>Stack Trace:</b><br/>" + exc.ToString();
+                + HttpUtility.HtmlEncode(Request.Url.ToString()) + "<br/>错误信息： <font class=\"ErrorMessage\">"
+                + HttpUtility.HtmlEncode(exc.Message.ToString()) + "</font><hr/>";
+            if (!Context.IsCustomErrorEnabled) str += "<b>Stack Trace:</b><br/>" + HttpUtility.HtmlEncode(exc.ToString());
             Response.Write(str);
             Server.ClearError();
         }

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using TelnoVik.DBUtility;
 using System.Web;
 using System.Xml;
+using System.Security;
 using System.Web.UI;
 using System.Web.SessionState;
 using TelnoVik.Common;
@@ -38,11 +39,11 @@ namespace TelnoVik.Framework
         public int GetRecordcount(Page page, string sql)
         {
             int totalCount = 0;
-            object obj = page.Cache[this.GetType() + "totalRecord"];
+            object obj = page.Cache[this.GetType() + "totalRecord" + sql];
             if (obj == null)
             {
                 totalCount = (int)DbHelperSQL.ExecuteScalar(CommandType.Text, sql);
-                page.Cache[this.GetType() + "totalRecord"] = totalCount;
+                page.Cache[this.GetType() + "totalRecord" + sql] = totalCount;
             }
             else
             {
@@ -286,7 +287,7 @@ namespace TelnoVik.Framework
             StringBuilder roleInfo = new StringBuilder("<root>");
             while (reader.Read())
             {
-                roleInfo.Append("<record><menu_pid>" + reader["menu_pid"].ToString() + "</menu_pid><menu_id>" + reader["menu_id"].ToString() + "</menu_id><menu_name>" + reader["menu_name"].ToString() + "</menu_name><menu_url>" + reader["menu_url"].ToString() + "</menu_url><operate_grade>" + reader["operate_grade"].ToString() + "</operate_grade><share_grade>" + reader["share_grade"].ToString() + "</share_grade></record>");
+                roleInfo.Append("<record><menu_pid>" + SecurityElement.Escape(reader["menu_pid"].ToString()) + "</menu_pid><menu_id>" + SecurityElement.Escape(reader["menu_id"].ToString()) + "</menu_id><menu_name>" + SecurityElement.Escape(reader["menu_name"].ToString()) + "</menu_name><menu_url>" + SecurityElement.Escape(reader["menu_url"].ToString()) + "</menu_url><operate_grade>" + reader["operate_grade"].ToString() + "</operate_grade><share_grade>" + reader["share_grade"].ToString() + "</share_grade></record>");
             }
             reader.Close();
             roleInfo.Append("</root>");
