@@ -60,7 +60,7 @@ namespace TelnoVik.Framework
             {
                 string roleid = ((TelnoVik.Model.userinfo)Session["userinfo"]).role_id;
                 sys_role_permission bll_rp = new sys_role_permission();
-                _strOperateGrade = bll_rp.operate_grade(Convert.ToString(roleid), menuID, out shareDegree);
+                _strOperateGrade = bll_rp.operate_grade(roleid, menuID, out shareDegree);
             }
             for (int i = 0; i < toolbar.Items.Count; i++)//会话丢失时无任何操作权限
             {
@@ -136,7 +136,7 @@ namespace TelnoVik.Framework
             str = "<link rel=\"stylesheet\" href=\"../Css/style.css\">";
             str += "<h2>系统错误：</h2><hr/>系统发生错误， 该信息已被系统记录，请稍后重试或与管理员联系。<br/>错误地址： "
                 + HttpUtility.HtmlEncode(Request.Url.ToString()) + "<br/>错误信息： <font class=\"ErrorMessage\">"
-                + HttpUtility.HtmlEncode(exc.Message.ToString()) + "</font><hr/>";
+                + HttpUtility.HtmlEncode(exc.Message) + "</font><hr/>";
             if (!Context.IsCustomErrorEnabled) str += "<b>Stack Trace:</b><br/>" + HttpUtility.HtmlEncode(exc.ToString());
             Response.Write(str);
             Server.ClearError();

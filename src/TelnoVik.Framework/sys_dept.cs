@@ -75,7 +75,7 @@ namespace TelnoVik.Framework
                     TreeNode treecld = new TreeNode();
                     treecld.Text = strname;
                     treecld.NodeID = strid;
-                    treecld.IconCls = "no-icon";;
+                    treecld.IconCls = "no-icon";
                     treecld.Listeners.Click.Fn = "clickNode";               
                     tnRoot.Nodes.Add(treecld);
                     Bind(treecld, strid);
